@@ -1,0 +1,70 @@
+using DiagnosticTools;
+using Global;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DiagnosticTools.Tests
+{
+    public class BenchmarkTests
+    {
+        private readonly MemoryTarget _memory = new MemoryTarget { Layout = "${message}" };
+
+        public BenchmarkTests()
+        {
+            var config = new LoggingConfiguration();
+            config.AddRuleForAllLevels(_memory, "BenchmarkLogger");
+            LogManager.Configuration = config;
+            Variables.IsBenchmark = true;
+        }
+
+        [Fact]
+        public void BenchRegionLogsItsTimeOnlyWhenBenchmarkIsOn()
+        {
+            using (Benchmark.BenchRegion("region"))
+            {
+            }
+
+            Assert.Matches($@"^region ThreadId: {Thread.CurrentThread.ManagedThreadId} spent: \d+ ms$", Assert.Single(_memory.Logs));
+
+            Variables.IsBenchmark = false;
+            using (Benchmark.BenchRegion("region"))
+            {
+            }
+
+            Assert.Single(_memory.Logs);
+        }
+
+        [Fact]
+        public void MultiThreadRegionStopsOnAnotherThread()
+        {
+            Benchmark.StartMultiThread("multi");
+            var other = new Thread(() => Benchmark.StopMultiThread("multi"));
+            other.Start();
+            other.Join();
+
+            Assert.Matches(@"^multi spent: \d+ ms$", Assert.Single(_memory.Logs));
+        }
+
+        [Fact]
+        public void SumAddsEveryStartPausePair()
+        {
+            Benchmark.InitSum("sum");
+            for (int i = 0; i < 2; i++)
+            {
+                Benchmark.StartSum("sum");
+                Thread.Sleep(50);
+                Benchmark.PauseSum("sum");
+            }
+            Benchmark.StopSum("sum");
+
+            var total = int.Parse(Assert.Single(_memory.Logs).Split(' ')[2]);
+            Assert.InRange(total, 100, 1000);
+        }
+    }
+}
