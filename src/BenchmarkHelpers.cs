@@ -216,9 +216,7 @@ namespace DiagnosticTools
                 }
                 else
                 {
-                    // The first call stores 0, so the reported count is one less than the number
-                    // of calls; e.g. three calls report 2.
-                    _count.Add(operationName, 0);
+                    _count.Add(operationName, 1);
                 }
             }
         }

@@ -66,5 +66,19 @@ namespace DiagnosticTools.Tests
             var total = int.Parse(Assert.Single(_memory.Logs).Split(' ')[2]);
             Assert.InRange(total, 100, 1000);
         }
+
+        [Fact]
+        public void IncrementCountsEveryCallSinceTheLastReset()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Benchmark.Increment("calls");
+            }
+            Benchmark.ResetIncrement("calls");
+            Benchmark.Increment("calls");
+            Benchmark.ResetIncrement("calls");
+
+            Assert.Equal(new[] { "calls called: 3 times ", "calls called: 1 times " }, _memory.Logs);
+        }
     }
 }
