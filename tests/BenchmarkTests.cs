@@ -3,7 +3,6 @@ using Global;
 using NLog;
 using NLog.Config;
 using NLog.Targets;
-using System.Linq;
 using System.Threading;
 using Xunit;
 
