@@ -47,8 +47,8 @@ namespace DiagnosticTools
     }
 
     /// <summary>
-    /// Shared static timers keyed by operation name; the dictionaries have no locking, so
-    /// concurrent callers on different threads share them unguarded.
+    /// Shared static timers keyed by operation name; every access to the dictionaries holds _lock,
+    /// so callers on different threads may use them concurrently.
     /// </summary>
     public static class Benchmark
     {
@@ -57,6 +57,7 @@ namespace DiagnosticTools
         private static readonly Dictionary<string, Stopwatch> _watches = new Dictionary<string, Stopwatch>();
         private static readonly Dictionary<string, long> _spent = new Dictionary<string, long>();
         private static readonly Dictionary<string, long> _count = new Dictionary<string, long>();
+        private static readonly object _lock = new object();
 
         public static BenchmarkRegion BenchRegion(string operationName)
         {
@@ -72,13 +73,16 @@ namespace DiagnosticTools
                 // The thread id is appended so the same name timed on two threads gets two
                 // separate watches; Stop must run on the same thread as Start to find the entry.
                 operationName = $"{operationName} ThreadId: {Thread.CurrentThread.ManagedThreadId}";
-                if (_watches.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    _watches[operationName] = Stopwatch.StartNew();
-                }
-                else
-                {
-                    _watches.Add(operationName, Stopwatch.StartNew());
+                    if (_watches.ContainsKey(operationName))
+                    {
+                        _watches[operationName] = Stopwatch.StartNew();
+                    }
+                    else
+                    {
+                        _watches.Add(operationName, Stopwatch.StartNew());
+                    }
                 }
             }
         }
@@ -88,16 +92,16 @@ namespace DiagnosticTools
             if (Variables.IsBenchmark)
             {
                 operationName = $"{operationName} ThreadId: {Thread.CurrentThread.ManagedThreadId}";
-                if (_watches.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    var stopWatch = _watches[operationName];
-                    if (stopWatch.IsRunning)
+                    if (_watches.ContainsKey(operationName))
                     {
-                        stopWatch.Stop();
-                        // ElapsedTicks are Stopwatch ticks, so dividing by 10000 gives
-                        // milliseconds only when the Stopwatch frequency is 10 MHz; e.g. 25000
-                        // ticks reports as 2 ms.
-                        WriteLine($"{operationName} spent: {stopWatch.ElapsedTicks / 10000} ms");
+                        var stopWatch = _watches[operationName];
+                        if (stopWatch.IsRunning)
+                        {
+                            stopWatch.Stop();
+                            WriteLine($"{operationName} spent: {stopWatch.ElapsedMilliseconds} ms");
+                        }
                     }
                 }
             }
@@ -111,13 +115,16 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_watches.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    _watches[operationName] = Stopwatch.StartNew();
-                }
-                else
-                {
-                    _watches.Add(operationName, Stopwatch.StartNew());
+                    if (_watches.ContainsKey(operationName))
+                    {
+                        _watches[operationName] = Stopwatch.StartNew();
+                    }
+                    else
+                    {
+                        _watches.Add(operationName, Stopwatch.StartNew());
+                    }
                 }
             }
         }
@@ -126,13 +133,16 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_watches.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    var stopWatch = _watches[operationName];
-                    if (stopWatch.IsRunning)
+                    if (_watches.ContainsKey(operationName))
                     {
-                        stopWatch.Stop();
-                        WriteLine($"{operationName} spent: {stopWatch.ElapsedTicks / 10000} ms");
+                        var stopWatch = _watches[operationName];
+                        if (stopWatch.IsRunning)
+                        {
+                            stopWatch.Stop();
+                            WriteLine($"{operationName} spent: {stopWatch.ElapsedMilliseconds} ms");
+                        }
                     }
                 }
             }
@@ -146,15 +156,18 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_watches.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    _watches[operationName] = Stopwatch.StartNew();
-                    _spent[operationName] = 0;
-                }
-                else
-                {
-                    _watches.Add(operationName, null);
-                    _spent.Add(operationName, 0);
+                    if (_watches.ContainsKey(operationName))
+                    {
+                        _watches[operationName] = Stopwatch.StartNew();
+                        _spent[operationName] = 0;
+                    }
+                    else
+                    {
+                        _watches.Add(operationName, null);
+                        _spent.Add(operationName, 0);
+                    }
                 }
             }
         }
@@ -163,9 +176,12 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_watches.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    _watches[operationName] = Stopwatch.StartNew();
+                    if (_watches.ContainsKey(operationName))
+                    {
+                        _watches[operationName] = Stopwatch.StartNew();
+                    }
                 }
             }
         }
@@ -174,15 +190,18 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_watches.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    var stopWatch = _watches[operationName];
-                    if (stopWatch.IsRunning)
+                    if (_watches.ContainsKey(operationName))
                     {
-                        stopWatch.Stop();
-                        // Each pause adds this run's ticks to the total, so the total is the sum
-                        // of all Start/Pause pairs since InitSum.
-                        _spent[operationName] += stopWatch.ElapsedTicks;
+                        var stopWatch = _watches[operationName];
+                        if (stopWatch.IsRunning)
+                        {
+                            stopWatch.Stop();
+                            // Each pause adds this run's ticks to the total, so the total is the sum
+                            // of all Start/Pause pairs since InitSum.
+                            _spent[operationName] += stopWatch.Elapsed.Ticks;
+                        }
                     }
                 }
             }
@@ -196,12 +215,15 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_spent.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    WriteLine($"{operationName} spent: {_spent[operationName] / 10000} ms ");
-                    _spent[operationName] = 0;
-                    _spent.Remove(operationName);
-                    _watches.Remove(operationName);
+                    if (_spent.ContainsKey(operationName))
+                    {
+                        WriteLine($"{operationName} spent: {_spent[operationName] / 10000} ms ");
+                        _spent[operationName] = 0;
+                        _spent.Remove(operationName);
+                        _watches.Remove(operationName);
+                    }
                 }
             }
         }
@@ -210,13 +232,16 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_count.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    _count[operationName] += 1;
-                }
-                else
-                {
-                    _count.Add(operationName, 1);
+                    if (_count.ContainsKey(operationName))
+                    {
+                        _count[operationName] += 1;
+                    }
+                    else
+                    {
+                        _count.Add(operationName, 1);
+                    }
                 }
             }
         }
@@ -229,10 +254,13 @@ namespace DiagnosticTools
         {
             if (Variables.IsBenchmark)
             {
-                if (_count.ContainsKey(operationName))
+                lock (_lock)
                 {
-                    WriteLine($"{operationName} called: {_count[operationName]} times ");
-                    _count[operationName] = 0;
+                    if (_count.ContainsKey(operationName))
+                    {
+                        WriteLine($"{operationName} called: {_count[operationName]} times ");
+                        _count[operationName] = 0;
+                    }
                 }
             }
         }

@@ -12,16 +12,13 @@ namespace DiagnosticTools
 {
     public class StackTracer
     {
-        private static volatile bool _performed;
-
         /// <summary>
         /// Blocks the caller until the worker finishes, pumping Windows messages so a UI thread
         /// stays responsive meanwhile.
         /// </summary>
         public static void SaveStackTrace(int pid, string path)
         {
-            // The flag is static, so overlapping calls reset each other's completion signal.
-            _performed = false;
+            var performed = new ManualResetEventSlim();
             ThreadPool.QueueUserWorkItem(o =>
             {
                 try
@@ -50,12 +47,12 @@ namespace DiagnosticTools
                 }
                 finally
                 {
-                    _performed = true;
+                    performed.Set();
                 }
             });
 
 
-            while (_performed == false)
+            while (!performed.IsSet)
             {
                 Application.DoEvents();
                 Thread.Sleep(30);

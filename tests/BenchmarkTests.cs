@@ -4,6 +4,7 @@ using NLog;
 using NLog.Config;
 using NLog.Targets;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,6 +49,21 @@ namespace DiagnosticTools.Tests
             other.Join();
 
             Assert.Matches(@"^multi spent: \d+ ms$", Assert.Single(_memory.Logs));
+        }
+
+        [Fact]
+        public void RegionsTimedOnManyThreadsAtOnceAreAllLogged()
+        {
+            Parallel.For(0, 8, new ParallelOptions { MaxDegreeOfParallelism = 8 }, t =>
+            {
+                for (int i = 0; i < 5000; i++)
+                {
+                    Benchmark.StartMultiThread($"parallel {t} {i}");
+                    Benchmark.StopMultiThread($"parallel {t} {i}");
+                }
+            });
+
+            Assert.Equal(40000, _memory.Logs.Count);
         }
 
         [Fact]
