@@ -102,22 +102,22 @@ namespace DiagnosticTools
 
                 //3.2 Перемещаем сессионные папки ses-*.
                 string sessFolderPath;
-                foreach (var di in sessFolders)
+                foreach (var sessFolder in sessFolders)
                 {
-                    sessFolderPath = Path.Combine(dirWith1, Path.GetFileName(di));
+                    sessFolderPath = Path.Combine(dirWith1, Path.GetFileName(sessFolder));
 
                     // Move throws if a folder with the same name already exists in
                     // ArchiveSession-1; the catch then logs and stops the rest.
-                    Directory.Move(di, sessFolderPath);
+                    Directory.Move(sessFolder, sessFolderPath);
                 }
 
                 //3.2 Перемещаем log файлы.
-                string logPAth;
+                string logPath;
                 foreach (var logFile in logFiles)
                 {
-                    logPAth = Path.Combine(dirWith1, Path.GetFileName(logFile));
+                    logPath = Path.Combine(dirWith1, Path.GetFileName(logFile));
 
-                    File.Move(logFile, logPAth);
+                    File.Move(logFile, logPath);
                 }
 
                 // Archive folders are named ArchiveSession-N, with N starting at 1 for the newest.
