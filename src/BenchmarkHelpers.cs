@@ -219,7 +219,7 @@ namespace DiagnosticTools
                 {
                     if (_spent.ContainsKey(operationName))
                     {
-                        WriteLine($"{operationName} spent: {_spent[operationName] / 10000} ms ");
+                        WriteLine($"{operationName} spent: {_spent[operationName] / TimeSpan.TicksPerMillisecond} ms ");
                         _spent[operationName] = 0;
                         _spent.Remove(operationName);
                         _watches.Remove(operationName);
